@@ -1,0 +1,21 @@
+namespace AnimationOrTween {
+	/// <summary>
+	/// Signed values: negative for reverse, zero for neutral, positive for forward.
+	/// </summary>
+	public enum Direction {
+		Reverse = -1,
+		Toggle = 0,
+		Forward = 1,
+	}
+
+	public enum DisableCondition {
+		DisableAfterReverse = -1,
+		DoNotDisable = 0,
+		DisableAfterForward = 1,
+	}
+
+	public enum EnableCondition {
+		DoNothing = 0,
+		EnableThenPlay = 1,
+	}
+}

@@ -1,0 +1,9 @@
+namespace GameKit
+{
+	public abstract class DeSerializeRequest : TimeSliceTaskRequest
+	{
+		protected DeSerializeRequest ()
+		{
+		}
+	}
+}

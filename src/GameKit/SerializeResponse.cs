@@ -1,0 +1,9 @@
+namespace GameKit
+{
+	public abstract class SerializeResponse : TimeSliceTaskResponse
+	{
+		protected SerializeResponse ()
+		{
+		}
+	}
+}

@@ -1,0 +1,8 @@
+    public class TestParam
+    {
+    	public int countupNum;
+    	
+    	public void countup(){
+    		countupNum += 1;
+    	}
+    }
