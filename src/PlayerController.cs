@@ -28,7 +28,7 @@ public class PlayerController : MonoBehaviour {
 	
 	void Update() {
 		// A zero deltaTime means the game is paused, so timers and input are ignored then.
-		if(Time.deltaTime > 0 && BattleController.Instance.State == BattleController.StateType.Playing) {
+		if(Time.deltaTime > 0 && BattleController.Instance.State == BattleController.StateType.Play) {
 			if(invincibleTime > 0f) {
 				invincibleTime -= Time.deltaTime;
 			}

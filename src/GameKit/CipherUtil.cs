@@ -13,12 +13,12 @@ namespace GameKit
 		}
 
 		public static byte[] KeyBase64(){
-			string keyBase64 = "PLACEHOLDER_BASE64_AES256_KEY";
+			string keyBase64 = "YFYJhtUEISvyvln5SScUT1GbBbLRgnFHgET2E+mnZzw=";
 			return Convert.FromBase64String(keyBase64);
 		}
 
 		public static byte[] IVBase64(){
-			string ivBase64 = "PLACEHOLDER_BASE64_AES_IV";
+			string ivBase64 = "Wgta2tb4IcKCzPebhhopdQ==";
 			return Convert.FromBase64String(ivBase64);
 		}
 

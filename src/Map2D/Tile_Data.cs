@@ -236,6 +236,60 @@ namespace Map2D
 	}
 	
 	/// <summary>
+	/// One tileset: its gid range and the prefabs named by its tiles' prefab properties.
+	/// </summary>
+	public class TileSet
+	{
+		private int _firstGid;
+		private int _tileWidth;
+		private int _tileHeight;
+		private int _width;
+		private int _height;
+		private string _source;
+		private Dictionary<int, string> _prefabNames;
+		private Dictionary<int, Vector2> _prefabsPosition;
+		private Dictionary<int, GameObject> _prefabs = new Dictionary<int, GameObject>();
+		
+		public TileSet(int firstGid, int tileWidth, int tileHeight, int width, int height, string source, Dictionary<int, string> prefabNames, Dictionary<int, Vector2> prefabsPosition)
+		{
+			_firstGid = firstGid;
+			_tileWidth = tileWidth;
+			_tileHeight = tileHeight;
+			_width = width;
+			_height = height;
+			_source = source;
+			_prefabNames = prefabNames;
+			_prefabsPosition = prefabsPosition;
+		}
+		
+		public bool IsTileset(int gid)
+		{
+			return _firstGid <= gid && gid < _firstGid + (_width / _tileWidth) * (_height / _tileHeight);
+		}
+		
+		public void LoadResource(string relativePath)
+		{
+			foreach (KeyValuePair<int, string> prefab in _prefabNames)
+			{
+				string path = (relativePath == string.Empty) ? prefab.Value : relativePath + "/" + prefab.Value;
+				_prefabs[prefab.Key] = UnityEngine.Resources.Load<GameObject>(path);
+			}
+		}
+		
+		public GameObject GetPrefab(int gid)
+		{
+			GameObject prefab = null;
+			_prefabs.TryGetValue(gid - _firstGid, out prefab);
+			return prefab;
+		}
+		
+		public Vector2 PrefabPosition(int gid)
+		{
+			return _prefabsPosition[gid - _firstGid];
+		}
+	}
+	
+	/// <summary>
 	/// Parses a tile-editor map once, then deploys its layers in document order under a parent.
 	/// </summary>
 	public class TileData

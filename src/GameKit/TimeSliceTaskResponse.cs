@@ -1,0 +1,7 @@
+namespace GameKit
+{
+	public abstract class TimeSliceTaskResponse
+	{
+		public bool isError { get; protected set; }
+	}
+}
