@@ -10,7 +10,7 @@ public static class Scenes {
 	static readonly List<string> sceneNames = new List<string> { "Splash", "Title", "Battle", "TestScene1", "TestScene2", "TestScene3" };
 
 	public static void Register(string firstController) {
-		Player.scenes["Main"] = () => Main(firstController);
+		Player.scenes["Main"] = () => MainScene(firstController);
 		Player.scenes["Splash"] = Splash;
 		Player.scenes["Title"] = Title;
 		Player.scenes["Battle"] = Battle;
@@ -20,7 +20,7 @@ public static class Scenes {
 		}
 	}
 
-	static void Main(string firstController) {
+	static void MainScene(string firstController) {
 		Assets.Register();
 		GameObject locate = Obj("LocateService");
 		Add<GameKit.LocateService>(locate, "controllerNameList", new List<string>(controllers), "sceneNameList", new List<string>(sceneNames), "firstController", firstController);
@@ -206,7 +206,7 @@ public static class Scenes {
 		GameObject controller = Obj(name);
 		GameObject root = Obj("TestScene" + n + "Root", controller);
 		GameObject label = Obj("CountLabel", root);
-		GameKit.Controller scene = (GameKit.Controller)controller.AddComponent(System.Type.GetType(name));
+		GameKit.Controller scene = (GameKit.Controller)controller.AddComponent(typeof(TestScene1Controller).Assembly.GetType(name));
 		Set(scene, "countUpLable", Add<UILabel>(label));
 		Set(scene, "rootView", root);
 		for (int i = 1; i <= 3; i++) {

@@ -62,7 +62,7 @@ namespace UnityEngine {
 			Broadcast("Update");
 			foreach (Coroutine c in coroutines.ToArray()) {
 				if (c.done || !c.owner.gameObject.live) { coroutines.Remove(c); continue; }
-				bool ready = c.waiting == null
+				bool ready = (c.waiting == null && c.frame != Time.frameCount)
 					|| (c.waiting is WaitForSeconds && Time.time >= c.resumeAt)
 					|| (c.waiting is Coroutine && ((Coroutine)c.waiting).done)
 					|| (c.waiting is AsyncOperation && ((AsyncOperation)c.waiting).isDone);
@@ -118,6 +118,7 @@ namespace UnityEngine {
 		}
 
 		static void Step(Coroutine c) {
+			c.frame = Time.frameCount;
 			try {
 				if (c.routine.MoveNext()) {
 					c.waiting = c.routine.Current;
@@ -129,6 +130,8 @@ namespace UnityEngine {
 			}
 			c.done = true;
 			coroutines.Remove(c);
+			// what waits on this coroutine goes on at once
+			foreach (Coroutine parent in coroutines.Where((x) => x.waiting == c).ToArray()) Step(parent);
 		}
 
 		internal static IEnumerable<GameObject> Hierarchy(GameObject g) {
@@ -197,7 +200,7 @@ namespace UnityEngine {
 					if (!(pair.Key is Component) || pair.Key is Transform) continue;
 					for (Type t = pair.Key.GetType(); t != typeof(Component); t = t.BaseType) {
 						foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-							if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsNotSerialized) {
+							if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(NonSerializedAttribute))) {
 								f.SetValue(pair.Value, CopyValue(f.GetValue(pair.Key), map));
 							}
 						}
@@ -240,7 +243,7 @@ namespace UnityEngine {
 				foreach (object item in (IList)v) list.Add(CopyValue(item, map));
 				return list;
 			}
-			if (v.GetType().IsSerializable) {
+			if (v.GetType().IsDefined(typeof(SerializableAttribute), false)) {
 				object copy = Activator.CreateInstance(v.GetType(), true);
 				foreach (FieldInfo f in v.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) {
 					f.SetValue(copy, CopyValue(f.GetValue(v), map));
