@@ -57,7 +57,7 @@ namespace UnityEngine {
 				foreach (Rigidbody2D body in Live<Rigidbody2D>()) body.Step(Time.deltaTime);
 			}
 			foreach (MonoBehaviour b in Live<MonoBehaviour>()) {
-				if (!b.started && b.gameObject.live) { b.started = true; Send(b, "Start", null); }
+				if (!b.started && b.enabled && b.gameObject.live) { b.started = true; Send(b, "Start", null); }
 			}
 			Broadcast("Update");
 			foreach (Coroutine c in coroutines.ToArray()) {

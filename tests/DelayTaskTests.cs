@@ -1,0 +1,31 @@
+using System;
+using GameKit;
+using UnityEngine;
+using Xunit;
+
+public class DelayTaskTests {
+	static void Frames(int n) {
+		for (int i = 0; i < n; i++) {
+			Player.Frame(1f / 60f);
+		}
+	}
+
+	[Fact]
+	public void ActionRunsAfterDelayInScaledTime() {
+		Player.Reset();
+		new GameObject("TaskChainService").AddComponent<TaskChainService>();
+		bool ran = false;
+		// DelayTask is internal to the game assembly
+		typeof(Game).Assembly.GetType("DelayTask").GetMethod("Request")
+			.Invoke(null, new object[] { (Action)(() => ran = true), 1f });
+
+		Frames(30);
+		Assert.False(ran);
+		Time.timeScale = 0f;
+		Frames(60);
+		Time.timeScale = 1f;
+		Assert.False(ran);
+		Frames(40);
+		Assert.True(ran);
+	}
+}
