@@ -245,7 +245,6 @@ namespace Map2D
 		private int _tileHeight;
 		private int _width;
 		private int _height;
-		private string _source;
 		private Dictionary<int, string> _prefabNames;
 		private Dictionary<int, Vector2> _prefabsPosition;
 		private Dictionary<int, GameObject> _prefabs = new Dictionary<int, GameObject>();
@@ -257,7 +256,6 @@ namespace Map2D
 			_tileHeight = tileHeight;
 			_width = width;
 			_height = height;
-			_source = source;
 			_prefabNames = prefabNames;
 			_prefabsPosition = prefabsPosition;
 		}

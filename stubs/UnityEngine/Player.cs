@@ -54,9 +54,9 @@ namespace UnityEngine {
 			clock += deltaTime;
 			if (Time.deltaTime > 0) {
 				Broadcast("FixedUpdate");
-				foreach (Rigidbody2D body in Live<Rigidbody2D>()) body.Step(Time.deltaTime);
+				foreach (Rigidbody2D body in Object.FindObjectsOfType<Rigidbody2D>()) body.Step(Time.deltaTime);
 			}
-			foreach (MonoBehaviour b in Live<MonoBehaviour>()) {
+			foreach (MonoBehaviour b in Object.FindObjectsOfType<MonoBehaviour>()) {
 				if (!b.started && b.enabled && b.gameObject.live) { b.started = true; Send(b, "Start", null); }
 			}
 			Broadcast("Update");
@@ -68,7 +68,7 @@ namespace UnityEngine {
 					|| (c.waiting is AsyncOperation && ((AsyncOperation)c.waiting).isDone);
 				if (ready) Step(c);
 			}
-			foreach (Animator a in Live<Animator>()) a.Step(Time.deltaTime);
+			foreach (Animator a in Object.FindObjectsOfType<Animator>()) a.Step(Time.deltaTime);
 			Broadcast("LateUpdate");
 			foreach (KeyValuePair<Object, float> d in destroys.ToArray()) {
 				if (d.Value <= Time.time) { destroys.Remove(d); DestroyNow(d.Key); }
@@ -76,10 +76,8 @@ namespace UnityEngine {
 			Input.Clear();
 		}
 
-		static IEnumerable<T> Live<T>() where T : Object { return Object.FindObjectsOfType<T>(); }
-
 		static void Broadcast(string message) {
-			foreach (MonoBehaviour b in Live<MonoBehaviour>()) {
+			foreach (MonoBehaviour b in Object.FindObjectsOfType<MonoBehaviour>()) {
 				if (b.enabled && b.started && b.gameObject.live && !b.destroyed) Send(b, message, null);
 			}
 		}
