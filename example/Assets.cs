@@ -48,7 +48,7 @@ public static class Assets {
 		Add<NumberLabelController>(bonus, "numberSprites", digits, "commaSprite", comma, "length", 4, "size", 24, "width", 16);
 		newIcon = Asset("Battle/NewIcon", Sprite("NewIcon", null, "New"));
 
-		player = Asset("Battle/Player", Obj("Player"));
+		player = Obj("Player");
 		player.tag = "Player";
 		Add<PlayerController>(player, "collideEffect", effect, "boostEffect", effect, "jetEffect", effect, "explodeEffect", effect,
 			"collideBlockSound", hit, "explodeSound", explode);
@@ -56,7 +56,7 @@ public static class Assets {
 		Add<Animator>(player);
 		Add<Collider2D>(player);
 		Add<Light>(Obj("PlayerLight", player));
-		Resources.Register("Battle/Player", player);
+		Asset("Battle/Player", player);
 		ghost = Asset("Battle/Ghost", Obj("Ghost"));
 		Add<ReplayerController>(ghost);
 
@@ -72,13 +72,13 @@ public static class Assets {
 		for (int i = 0; i < 3; i++) {
 			Add<AchievementItemController>(Tile("Achievement" + i, null), "id", i, "gettingEffect", effect, "gettingSound", get);
 		}
-		GameObject enemy = Asset("Battle/Enemy", Obj("Enemy"));
+		GameObject enemy = Obj("Enemy");
 		GameObject body = Obj("EnemyBody", enemy);
 		body.tag = "Enemy";
 		Add<Collider2D>(body);
 		Add<Animator>(body);
 		Add<EnemyController>(body, "explodeEffect", effect, "explodeSound", explode);
-		Resources.Register("Battle/Enemy", enemy);
+		Asset("Battle/Enemy", enemy);
 		Tile("Goal", "Goal");
 
 		for (int stage = 1; stage <= 10; stage++) {
@@ -99,7 +99,7 @@ public static class Assets {
 	}
 
 	static void RegisterTitle() {
-		GameObject map = Asset("Title/Prefab/Map", Obj("Map"));
+		GameObject map = Obj("Map");
 		Add<Title.StageMap>(map);
 		Add<Animator>(map);
 		for (int i = 1; i <= 10; i++) {
@@ -109,7 +109,7 @@ public static class Assets {
 			Add<Title.StageBtn>(btn);
 			btn.SetActive(false);
 		}
-		Resources.Register("Title/Prefab/Map", map);
+		Asset("Title/Prefab/Map", map);
 	}
 
 	static void RegisterClips() {

@@ -4,12 +4,6 @@ using UnityEngine;
 using Xunit;
 
 public class DelayTaskTests {
-	static void Frames(int n) {
-		for (int i = 0; i < n; i++) {
-			Player.Frame(1f / 60f);
-		}
-	}
-
 	[Fact]
 	public void ActionRunsAfterDelayInScaledTime() {
 		Player.Reset();
@@ -19,13 +13,13 @@ public class DelayTaskTests {
 		typeof(Game).Assembly.GetType("DelayTask").GetMethod("Request")
 			.Invoke(null, new object[] { (Action)(() => ran = true), 1f });
 
-		Frames(30);
+		Host.Frames(30);
 		Assert.False(ran);
 		Time.timeScale = 0f;
-		Frames(60);
+		Host.Frames(60);
 		Time.timeScale = 1f;
 		Assert.False(ran);
-		Frames(40);
+		Host.Frames(40);
 		Assert.True(ran);
 	}
 }

@@ -12,12 +12,6 @@ public class LocateServiceTests {
 		public override void OnLSDestroy() { log.Add(name + ".OnLSDestroy"); }
 	}
 
-	static void Frames(int n) {
-		for (int i = 0; i < n; i++) {
-			Player.Frame(1f / 60f);
-		}
-	}
-
 	// Scenes LsA and LsB hold RecA and RecB; the service starts with RecA.
 	static LocateService StartWithA(string other, string otherScene) {
 		Player.Reset();
@@ -32,7 +26,7 @@ public class LocateServiceTests {
 				"firstController", "RecA");
 		};
 		Player.LoadScene("LsMain");
-		Frames(5);
+		Host.Frames(5);
 		Assert.Equal(new[] { "RecA.OnLSWillResume", "RecA.OnLSResume" }, RecController.log);
 		RecController.log.Clear();
 		return ls;
@@ -44,7 +38,7 @@ public class LocateServiceTests {
 		GameObject a = GameObject.Find("RecA");
 		bool? result = null;
 		ls.switchController("RecB", null, (ok) => result = ok);
-		Frames(5);
+		Host.Frames(5);
 		Assert.Equal(new[] { "RecB.OnLSWillResume", "RecA.OnLSStop", "RecB.OnLSResume", "RecA.OnLSDestroy" }, RecController.log);
 		Assert.True(result);
 		Assert.False(a.activeSelf);
@@ -63,7 +57,7 @@ public class LocateServiceTests {
 		GameObject a = GameObject.Find("RecA");
 		bool? result = null;
 		ls.switchController("TestScene3Controller", null, (ok) => result = ok);
-		Frames(5);
+		Host.Frames(5);
 		Assert.False(result);
 		Assert.False(t3.activeSelf);
 		Assert.True(a.activeSelf);

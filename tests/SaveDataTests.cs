@@ -10,12 +10,6 @@ public class SaveDataTests {
 		new GameObject("TimeSliceTaskService").AddComponent<TimeSliceTaskService>();
 	}
 
-	static void Frames(int n) {
-		for (int i = 0; i < n; i++) {
-			Player.Frame(1f / 60f);
-		}
-	}
-
 	static BitArray None() { return new BitArray(3); }
 
 	[Fact]
@@ -26,7 +20,7 @@ public class SaveDataTests {
 		Assert.Equal(100, s.HighScore(1));
 		Assert.Equal(1, s.UnlockedStage);
 		// a better score alone is not saved
-		Frames(5);
+		Host.Frames(5);
 		Assert.Equal("", PlayerPrefs.GetString("saveData"));
 
 		s.TryRefreshSaveData(1, 0, true, None());
@@ -44,7 +38,7 @@ public class SaveDataTests {
 		SaveData s = new SaveData();
 		s.TryRefreshSaveData(3, 1200, true, new BitArray(new[] { true, false, false }));
 		s.TryRefreshSaveData(3, 900, true, new BitArray(new[] { false, false, true }));
-		Frames(5);
+		Host.Frames(5);
 		string raw = PlayerPrefs.GetString("saveData");
 		Assert.NotEmpty(raw);
 		Assert.DoesNotContain("scores", raw);
@@ -52,7 +46,7 @@ public class SaveDataTests {
 		SaveData t = new SaveData();
 		t.Load();
 		for (int i = 0; i < 20 && !t.isLoaded; i++) {
-			Frames(1);
+			Host.Frames(1);
 		}
 		Assert.True(t.isLoaded);
 		Assert.Equal(1200, t.HighScore(3));

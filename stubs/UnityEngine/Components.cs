@@ -87,7 +87,7 @@ namespace UnityEngine {
 		public float aspect = 1.5f;
 
 		public static Camera main {
-			get { return Player.objects.Where((g) => g.live && g.tag == "MainCamera").Select((g) => g.GetComponent<Camera>()).FirstOrDefault((c) => c != null && c.enabled); }
+			get { return FindObjectsOfType<Camera>().FirstOrDefault((c) => c.enabled && c.tag == "MainCamera"); }
 		}
 
 		public Ray ScreenPointToRay(Vector3 position) { return new Ray(transform.position + position, transform.rotation * new Vector3(0, 0, 1)); }
