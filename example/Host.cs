@@ -101,14 +101,38 @@ public static class Host {
 		if (shown != "") {
 			output.WriteLine("shown: " + shown);
 		}
-		foreach (NumberLabelController label in Object.FindObjectsOfType<NumberLabelController>()) {
+		foreach (NumberLabelController label in Shown<NumberLabelController>()) {
 			string digits = string.Concat(label.transform.Cast<Transform>().Select((t) => t.GetComponent<UI2DSprite>()).Where((s) => s != null && s.sprite2D != null).Select((s) => s.sprite2D.name));
 			if (digits != "") {
 				output.WriteLine("label " + label.name + ": " + digits);
 			}
 		}
-		foreach (UISprite sprite in Object.FindObjectsOfType<UISprite>().Where((s) => s.spriteName != "")) {
+		foreach (UISprite sprite in Shown<UISprite>().Where((s) => s.spriteName != "")) {
 			output.WriteLine("sprite " + sprite.name + ": " + sprite.spriteName);
+		}
+		foreach (UICenterOnChild grid in Shown<UICenterOnChild>()) {
+			Vector3[] corners = grid.transform.parent.GetComponent<UIPanel>().worldCorners;
+			Vector3 center = (corners[0] + corners[2]) * 0.5f;
+			Transform page = grid.transform.Cast<Transform>().OrderBy((t) => (t.position - center).sqrMagnitude).First();
+			output.WriteLine("help page: " + page.name + " (" + page.Find("Title").GetComponent<UI2DSprite>().sprite2D.name + ", " + page.Find("Description").GetComponent<UI2DSprite>().sprite2D.name + ")");
+		}
+		foreach (Title.StageMap map in Shown<Title.StageMap>()) {
+			Transform[] stages = map.transform.Cast<Transform>().Where((t) => t.gameObject.activeSelf && t.GetComponent<UISprite>().alpha > 0f).ToArray();
+			output.WriteLine("stages: " + string.Join(", ", stages.Select((t) => t.name)));
+			Title.Medjed medjed = map.view.medjed;
+			Transform marker = map.transform.Cast<Transform>().FirstOrDefault((t) => t.position == medjed.transform.position);
+			if (marker != null) {
+				output.WriteLine("marker: " + marker.name);
+			}
+		}
+		foreach (PyramidsController pyramids in Shown<PyramidsController>()) {
+			output.WriteLine("pyramids " + ViewOf(pyramids).name + ": " + string.Join(", ", pyramids.transform.Cast<Transform>().Select((t) => t.GetComponent<UISprite>().color.Equals(Color.white) ? "lit" : "dim")));
+		}
+		foreach (Map2D.TileMap map in Object.FindObjectsOfType<Map2D.TileMap>()) {
+			var kinds = map.transform.Cast<Transform>().SelectMany((layer) => layer.Cast<Transform>()).Select((t) => t.name)
+				.Concat(Object.FindObjectsOfType<BrokenBlockController>().Select((b) => b.name))
+				.GroupBy((name) => name.Replace("(Clone)", "")).OrderBy((g) => g.Key, StringComparer.Ordinal);
+			output.WriteLine("field: " + string.Join(", ", kinds.Select((g) => g.Key + " " + g.Count())));
 		}
 		output.WriteLine("timeScale: " + Time.timeScale.ToString(CultureInfo.InvariantCulture));
 		Position(output, "player", Object.FindObjectsOfType<PlayerController>());
@@ -117,6 +141,22 @@ public static class Host {
 		if (music != null) {
 			output.WriteLine("music: " + music.clip.name);
 		}
+	}
+
+	/// <summary>The live components of type T, but for those of a View that is not shown.</summary>
+	static T[] Shown<T>() where T : Component {
+		return Object.FindObjectsOfType<T>().Where((c) => ViewOf(c) == null || ViewOf(c).isShow).ToArray();
+	}
+
+	/// <summary>The nearest View at or above c.</summary>
+	static View ViewOf(Component c) {
+		for (Transform t = c.transform; t != null; t = t.parent) {
+			View view = t.GetComponent<View>();
+			if (view != null) {
+				return view;
+			}
+		}
+		return null;
 	}
 
 	static void Position(TextWriter output, string what, Component[] found) {

@@ -93,7 +93,7 @@ namespace UnityEngine {
 			set {
 				path_ = value;
 				prefs.Clear();
-				if (value == null || !File.Exists(value)) return;
+				if (value == null || !File.Exists(value) || new FileInfo(value).Length == 0) return;
 				foreach (var p in JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(value))) {
 					prefs[p.Key] = p.Value.ValueKind == JsonValueKind.Number ? (object)p.Value.GetInt32() : p.Value.GetString();
 				}
