@@ -126,7 +126,7 @@ public static class Host {
 			}
 		}
 		foreach (PyramidsController pyramids in Shown<PyramidsController>()) {
-			output.WriteLine("pyramids " + ViewOf(pyramids).name + ": " + string.Join(", ", pyramids.transform.Cast<Transform>().Select((t) => t.GetComponent<UISprite>().color.Equals(Color.white) ? "lit" : "dim")));
+			output.WriteLine("pyramids " + pyramids.GetComponentInParent<View>().name + ": " + string.Join(", ", pyramids.transform.Cast<Transform>().Select((t) => t.GetComponent<UISprite>().color.Equals(Color.white) ? "lit" : "dim")));
 		}
 		foreach (Map2D.TileMap map in Object.FindObjectsOfType<Map2D.TileMap>()) {
 			var kinds = map.transform.Cast<Transform>().SelectMany((layer) => layer.Cast<Transform>()).Select((t) => t.name)
@@ -145,18 +145,10 @@ public static class Host {
 
 	/// <summary>The live components of type T, but for those of a View that is not shown.</summary>
 	static T[] Shown<T>() where T : Component {
-		return Object.FindObjectsOfType<T>().Where((c) => ViewOf(c) == null || ViewOf(c).isShow).ToArray();
-	}
-
-	/// <summary>The nearest View at or above c.</summary>
-	static View ViewOf(Component c) {
-		for (Transform t = c.transform; t != null; t = t.parent) {
-			View view = t.GetComponent<View>();
-			if (view != null) {
-				return view;
-			}
-		}
-		return null;
+		return Object.FindObjectsOfType<T>().Where((c) => {
+			View view = c.GetComponentInParent<View>();
+			return view == null || view.isShow;
+		}).ToArray();
 	}
 
 	static void Position(TextWriter output, string what, Component[] found) {

@@ -80,15 +80,7 @@ public class UIScrollView : MonoBehaviour {
 
 /// <summary>Moves its own transform so that a child sits at the centre of the scroll view's panel.</summary>
 public class UICenterOnChild : MonoBehaviour {
-	UIPanel panel { get { return GetComponentInParent(transform.parent); } }
-
-	static UIPanel GetComponentInParent(Transform t) {
-		for (; t != null; t = t.parent) {
-			UIPanel p = t.GetComponent<UIPanel>();
-			if (p != null) return p;
-		}
-		return null;
-	}
+	UIPanel panel { get { return transform.parent.GetComponentInParent<UIPanel>(); } }
 
 	Vector3 center { get { Vector3[] c = panel.worldCorners; return (c[0] + c[2]) * 0.5f; } }
 

@@ -116,6 +116,13 @@ namespace UnityEngine {
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
+		public T GetComponentInParent<T>() {
+			for (Transform t = transform; t != null; t = t.parent) {
+				T c = t.GetComponent<T>();
+				if (c != null) return c;
+			}
+			return default(T);
+		}
 		public Rigidbody2D rigidbody2D { get { return gameObject.rigidbody2D; } }
 		public Renderer renderer { get { return gameObject.renderer; } }
 		public AudioSource audio { get { return gameObject.audio; } }
