@@ -391,15 +391,17 @@ public class BattleController : AppController {
 	
 	public void OnTapHome()
 	{
-		Resume();
+		// Only the time scale is restored: the state stays Pause, so the battle does not run again
+		// before it is stopped, and HideView hides the pause view.
+		Time.timeScale = 1f;
 		HideView();
 		appLocate.GoTitle();
 	}
 	
 	public void OnTapRetry()
 	{
-		// Resume restores Time.timeScale to 1 before the wipe and the scene change.
-		Resume();
+		// Time.timeScale goes back to 1 for the wipe; a paused battle stays paused until the switch.
+		Time.timeScale = 1f;
 		wipeView.onFinished = () => {
 			HideView();
 			appLocate.GoRetry(stage);

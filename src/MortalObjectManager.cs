@@ -23,7 +23,9 @@ public class MortalObjectManager : MonoBehaviour {
 	/// called when the script destorys
 	/// </summary>
 	private void OnDestroy() {
-		instance = null;
+		if (instance == this) {
+			instance = null;
+		}
 	}
 	
 	/// <summary>

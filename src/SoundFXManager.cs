@@ -28,7 +28,9 @@ public class SoundFXManager : MonoBehaviour {
 	/// called when the script destorys
 	/// </summary>
 	private void OnDestroy() {
-		instance = null;
+		if (instance == this) {
+			instance = null;
+		}
 	}
 
 	/// <summary>
@@ -38,7 +40,7 @@ public class SoundFXManager : MonoBehaviour {
 		if (instance != null) {
 			// Destroy is deferred to the end of the frame. Clearing instance now lets the next
 			// Play create a fresh manager at once.
-			Destroy(instance);
+			Destroy(instance.gameObject);
 			instance = null;
 		}
 	}

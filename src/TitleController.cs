@@ -154,7 +154,7 @@ public class TitleController : AppController {
 	/// </summary>
 	public override void OnPushBack() {
 		if(quitView.isShow) {
-			quitView.Hide();
+			OnTapQuitCancel();
 		} else if (helpView.isShow) {
 			OnTapHelpToTitle();
 		} else if(boardView.isShow) {

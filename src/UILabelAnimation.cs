@@ -28,9 +28,7 @@ public class UILabelAnimation : MonoBehaviour
         // Assigning restarts the reveal from nothing and clears the label at once.
         set {
             text_ = value;
-            if (text_ != null) {
-                isAnimated = true;
-            }
+            isAnimated = text_ != null;
             deltaTime = 0f;
             uiLabel.text = string.Empty;
         }

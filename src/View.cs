@@ -78,6 +78,8 @@ public abstract class View : MonoBehaviour {
 	/// </summary>
 	public virtual void Show() {
 		isShow = true;
+		// A Hide earlier in this frame no longer applies.
+		forceHide = false;
 		SetActive(true);
 		Init();
 		foreach (View v in children) {

@@ -54,8 +54,10 @@ public class WipeView : View {
 	
 	public void OnFinishedAnimation() {
 		if(this.onFinished != null) {
-			this.onFinished();
+			// Cleared before the call, so the callback may set the next transition's one.
+			System.Action action = this.onFinished;
 			this.onFinished = null;
+			action();
 		}
 	}
 }

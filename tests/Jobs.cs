@@ -46,6 +46,9 @@ public class Jobs {
 			show = s.Run("click QuitCancelBtn", "show");
 			Assert.DoesNotContain("QuitView", show);
 			Assert.Contains("timeScale: 1", show);
+			show = s.Run("back", "back", "show");
+			Assert.DoesNotContain("QuitView", show);
+			Assert.Contains("timeScale: 1", show);
 			s.Run("back", "click QuitBtn");
 			Assert.True(Player.quit);
 		}
@@ -98,6 +101,14 @@ public class Jobs {
 			Assert.Contains("StageBoardView", s.Show());
 			s.Run("click SelectBackBtn", "wait 1");
 			Assert.Contains("TopView", s.Show());
+		}
+		// a saved unlocked stage of 0 still shows stage 1
+		PlayerPrefs.path = Path.GetTempFileName();
+		GameKit.PrefUtil.SetValue("saveData", "{\"unlockedStage\":0}");
+		PlayerPrefs.Save();
+		using (Session s = new Session(prefs: PlayerPrefs.path)) {
+			s.ToBoard();
+			Assert.Contains("stages: Btn1\n", s.Show());
 		}
 	}
 
@@ -214,6 +225,14 @@ public class Jobs {
 			Assert.Contains("shown: PauseView", show);
 			Assert.Contains("timeScale: 0", show);
 			Assert.Contains("timeScale: 1", s.Run("back", "show"));
+			// home from a pause in the last frame of the time limit: the stopped battle stays paused
+			while (BattleController.Instance.TimeLimit - BattleController.Instance.TimeCount > 0.01f) {
+				Host.Frames(1);
+			}
+			s.Run("back", "click PauseHomeBtn", "wait 2", "tap", "wait 5", "click BattleBtn", "wait 3");
+			show = s.Show();
+			Assert.Contains("controller: BattleController", show);
+			Assert.DoesNotContain("GameoverView", show);
 		}
 	}
 

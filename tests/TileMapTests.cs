@@ -16,7 +16,7 @@ public class TileMapTests {
 0,0,0,0
 </data></layer>
 <layer name=""H"" width=""4"" height=""3"" visible=""0""><data encoding=""csv"">1,1,1,1,1,1,1,1,1,1,1,1</data></layer>
-<objectgroup name=""O""><object gid=""2"" x=""64"" y=""32""/></objectgroup>
+<objectgroup name=""O""><properties><property name=""layer"" value=""Items""/></properties><object gid=""2"" x=""64"" y=""32""/></objectgroup>
 </map>";
 
 	static void AssertAt(Transform t, string name, float x, float y, float z = 0f) {
@@ -44,6 +44,7 @@ public class TileMapTests {
 		Transform layer = g.transform.GetChild(0), objects = g.transform.GetChild(1);
 		AssertAt(layer, "L", 0f, 0f, -1f);
 		AssertAt(objects, "O", 0f, 0f, -2f);
+		Assert.Equal(LayerMask.NameToLayer("Items"), objects.gameObject.layer);
 		Assert.Equal(2, layer.childCount);
 		// (3, top row): 3*32+16 = 112, 3*32-16 = 80
 		AssertAt(layer.GetChild(0), "Box(Clone)", 7f, 5f);

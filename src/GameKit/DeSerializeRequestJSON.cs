@@ -21,7 +21,7 @@ namespace GameKit
 
 		public override bool isDone ()
 		{
-			response = new DeSerializeResponseJSON (dictionary, false);
+			response = new DeSerializeResponseJSON (dictionary, dictionary == null);
 			return true;
 		}
 	}

@@ -488,7 +488,7 @@ namespace Map2D
 				
 				if (node.Name == "objectgroup")
 				{
-					XmlNodeList data = node.ChildNodes;
+					XmlNodeList data = node.SelectNodes("object");
 					
 					int layerWidth = _mapWidth;
 					int layerHeight = _mapHeight;

@@ -10,20 +10,20 @@ namespace Title {
 		private int unlockedStage;
 		
 		public void Show(int unlockedStage) {
+			// At least stage 1 counts as unlocked, even when the saved value is 0.
+			this.unlockedStage = Mathf.Max(1, unlockedStage);
 			foreach(Transform btn in transform) {
 				UIButton button = btn.GetComponent<UIButton>();
 				int id = StageBtn.GetStageId(btn.name);
 				// Only unlocked stages are activated; locked ones keep their state from the
 				// prefab.
-				if(id <= unlockedStage) {
+				if(id <= this.unlockedStage) {
 					btn.gameObject.SetActive(true);
-					button.enabled = (id <= unlockedStage);
+					button.enabled = (id <= this.unlockedStage);
 					btn.GetComponent<StageBtn>().view = this.view;
 				}
 			}
 			
-			// At least stage 1 counts as unlocked, even when the saved value is 0.
-			this.unlockedStage = Mathf.Max(1, unlockedStage);
 			animator.enabled = true;
 			animator.Play("StageMap.Show");
 		}
