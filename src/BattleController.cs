@@ -325,7 +325,7 @@ public class BattleController : AppController {
 		recordingReplayData.Score = score.Value();
 		
 		// Read before TryRefreshScore so it reflects the save as it was before this clear.
-		int europeMode = Game.Instance.SaveData.UnlockedStage;
+		int unlockedStageBeforeClear = Game.Instance.SaveData.UnlockedStage;
 		Game.Instance.SetReplayData(stage, recordingReplayData);
 		Game.Instance.TryRefreshScore(stage, score.Value(), true, unlockedAchievements);
 
@@ -334,7 +334,7 @@ public class BattleController : AppController {
 		GameSocial.instance.SaveAchievement("achievement" + stage, GetAchievementPercent());
 
 		
-		clearView.SetData(score, newHighscore, Game.Instance.SaveData.UnlockedAchievements(stage), europeMode == 10);
+		clearView.SetData(score, newHighscore, Game.Instance.SaveData.UnlockedAchievements(stage), unlockedStageBeforeClear == 10);
 		
 		musicController.Play("success");
 		clearView.Show();

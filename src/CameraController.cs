@@ -81,8 +81,8 @@ public class CameraController : MonoBehaviour
 		transform.Translate(deltaCameraPosition);
 		
 		//背景移動
-		Vector2 bsp = new Vector2(nextCameraPosition.x / 100, 0);
-		backInstance.renderer.material.mainTextureOffset = bsp;
+		Vector2 backgroundOffset = new Vector2(nextCameraPosition.x / 100, 0);
+		backInstance.renderer.material.mainTextureOffset = backgroundOffset;
 		
 		//トーチ移動
 		var nextTorchCameraPosition = Vector3.Scale(nextCameraPosition, new Vector3(0.5f, 1f, 1f));

@@ -34,7 +34,7 @@ public class ClearView : View {
 	private System.Collections.BitArray achievementValue;
 	private bool isShow;
 	private float scorePerTime;
-	private float laspeTime;
+	private float lapseTime;
 	private bool isCompleted;
 	private bool isHighscore;
 	private GameObject newIconObject;
@@ -91,7 +91,7 @@ public class ClearView : View {
 	}
 	
 	private void ShowScore() {
-		laspeTime = 0f;
+		lapseTime = 0f;
 		// Seconds between countdown ticks, so the whole countdown takes about Duration. Example: 8
 		// seconds left gives 0.8 / 8 = 0.1 s per tick.
 		scorePerTime = Duration / restValue;
@@ -104,7 +104,7 @@ public class ClearView : View {
 		// Runs once per frame after the show animation finishes; each tick moves one second from
 		// rest into score.
 		if(isShow) {
-			if(laspeTime > scorePerTime) {
+			if(lapseTime > scorePerTime) {
 				restValue--;
 				rest.SetNumber(restValue);
 				
@@ -128,10 +128,10 @@ public class ClearView : View {
 				if(restValue % 3 == 1) {
 					ShowBonus(Score.TimeBonusPerSec);
 				}
-				laspeTime = 0f;
+				lapseTime = 0f;
 			}
 			else {
-				laspeTime += Time.deltaTime;
+				lapseTime += Time.deltaTime;
 			}
 			
 			// When restValue starts at zero the branch above would still take it to -1, and this

@@ -70,11 +70,11 @@ public sealed class Game
         }
     }
 
-    public void Autorotate(bool autorotaion) {
-        Screen.autorotateToPortrait = autorotaion;
-        Screen.autorotateToPortraitUpsideDown = autorotaion;
-        Screen.autorotateToLandscapeLeft = autorotaion;
-        Screen.autorotateToLandscapeRight = autorotaion;
+    public void Autorotate(bool autorotation) {
+        Screen.autorotateToPortrait = autorotation;
+        Screen.autorotateToPortraitUpsideDown = autorotation;
+        Screen.autorotateToLandscapeLeft = autorotation;
+        Screen.autorotateToLandscapeRight = autorotation;
         
         // All four orientation flags take the same value; AutoRotation then lets the enabled ones
         // apply.

@@ -22,16 +22,16 @@ namespace GameKit
 			}
 			
 			byte[] byteTarget = Convert.FromBase64String (stringData);
-			byte[] decripted = CipherUtil.DecryptAES256CBC (byteTarget);
-			string result = Encoding.UTF8.GetString (decripted);
+			byte[] decrypted = CipherUtil.DecryptAES256CBC (byteTarget);
+			string result = Encoding.UTF8.GetString (decrypted);
 			result = result.Replace("\0", String.Empty);
 			Debug.Log ("PrefUtil Get : key = " + key);
 			return result;
 		}
 		
 		public static void SetValue(string key, string value){
-			byte[] encrptedValue = CipherUtil.EncryptAES256CBC (Encoding.UTF8.GetBytes(value));
-			string toValue = Convert.ToBase64String (encrptedValue);
+			byte[] encryptedValue = CipherUtil.EncryptAES256CBC (Encoding.UTF8.GetBytes(value));
+			string toValue = Convert.ToBase64String (encryptedValue);
 
 			Debug.Log ("PrefUtil Set : key = " + key);
 			PlayerPrefs.SetString (key, toValue);

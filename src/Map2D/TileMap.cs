@@ -590,7 +590,7 @@ namespace Map2D
 		
 		public Dictionary<string, string> Properties { get { return _tileData.Properties; } }
 		
-		public bool IsLoadeded { get { return _isLoaded; } }
+		public bool IsLoaded { get { return _isLoaded; } }
 		public bool IsDeployed { get { return _isDeployed; } }
 		
 		/// <summary>
@@ -598,9 +598,9 @@ namespace Map2D
 		/// transform. Example: tile 32, unit 16, tile (3, 1) gives local (6, 2).
 		/// </summary>
 		public Matrix4x4 TileToWorldMatrix() {
-			Matrix4x4 worldToTileMatrix = new Matrix4x4();
-			worldToTileMatrix.SetTRS(new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity, new Vector3(TileWidth(), TileHeight(), 1.0f));
-			return this.transform.localToWorldMatrix * worldToTileMatrix;
+			Matrix4x4 tileToLocalMatrix = new Matrix4x4();
+			tileToLocalMatrix.SetTRS(new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity, new Vector3(TileWidth(), TileHeight(), 1.0f));
+			return this.transform.localToWorldMatrix * tileToLocalMatrix;
 		}
 	}
 }
