@@ -110,7 +110,7 @@ public class BattleController : AppController {
 		score = new Score();
 		refreshScoreLabel();
 		timeCount = 0;
-		unlockedAchievements = new BitArray(3, false);
+		unlockedAchievements = new BitArray(GameConsts.AchievementCountPerStage, false);
 		state = StateType.Play;
 		
 		//ステージの読み込みと初期化
@@ -334,7 +334,7 @@ public class BattleController : AppController {
 		GameSocial.instance.SaveAchievement("achievement" + stage, GetAchievementPercent());
 
 		
-		clearView.SetData(score, newHighscore, Game.Instance.SaveData.UnlockedAchievements(stage), unlockedStageBeforeClear == 10);
+		clearView.SetData(score, newHighscore, Game.Instance.SaveData.UnlockedAchievements(stage), unlockedStageBeforeClear == GameConsts.StageCount);
 		
 		musicController.Play("success");
 		clearView.Show();
@@ -350,7 +350,7 @@ public class BattleController : AppController {
 		}		
 
 		// Percentage of 3 achievements, e.g. 2 unlocked gives 66.67.
-		return ((float)numUnlocked / 3)* 100f;
+		return ((float)numUnlocked / GameConsts.AchievementCountPerStage)* 100f;
 	}
 
 	#region 表示更新
@@ -457,7 +457,7 @@ public class BattleController : AppController {
 		if (parameter == null)
 		{
 			BattleParameter bp = new BattleParameter();
-			bp.Stage = 3;
+			bp.Stage = DebugStage;
 			Game.Instance.ReplayData.TryGetValue(bp.Stage, out bp.ReplayData);
 			return bp;
 		}

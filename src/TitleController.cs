@@ -29,7 +29,7 @@ public class TitleController : AppController {
 		switch(parameter.actionType) {
 		case ActionType.Top:
 			// Clamped to the valid stages 1 to 10.
-			stage = Mathf.Clamp(Game.Instance.SaveData.UnlockedStage - 1, 1, 10);
+			stage = Mathf.Clamp(Game.Instance.SaveData.UnlockedStage - 1, 1, GameConsts.StageCount);
 			break;
 		case ActionType.Select:
 		case ActionType.Battle:
