@@ -26,7 +26,7 @@ public class HelpView : View {
 		base.Awake () ;
 		// Ratio is height over width; above 2/3 the arrows move inward by 36 × ratio. Example:
 		// 768/1024 = 0.75 gives 27; 640/960 is exactly 2/3 and moves nothing.
-		float ratio = (float)Screen.height / (float)Screen.width ;
+		float ratio = (float)Screen.height / Screen.width ;
 		if(ratio > 0.6666667f) {
 			float adjust = 36f * ratio ;
 			rightBtn.transform.position = new Vector3(

@@ -36,7 +36,7 @@ public class SelectView : View {
 	
 	public void ShowMap() {
 		// A new map is built each time it is shown and destroyed again in Hide.
-		stageMap = ((GameObject)Instantiate((GameObject)Resources.Load<GameObject>("Title/Prefab/Map"))).GetComponent<StageMap>();
+		stageMap = ((GameObject)Instantiate(Resources.Load<GameObject>("Title/Prefab/Map"))).GetComponent<StageMap>();
 		stageMap.transform.parent = this.transform;
 		stageMap.name = "Map";
 		stageMap.view = this;

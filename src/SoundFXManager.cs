@@ -52,7 +52,7 @@ public class SoundFXManager : MonoBehaviour {
 		if (instance == null) {
 			GameObject o = new GameObject("SoundFXManager");
 			// AddComponent runs Awake immediately, so instance is set before the lines below.
-			SoundFXManager obj = o.AddComponent<SoundFXManager>();
+			o.AddComponent<SoundFXManager>();
 		}
 		if (instance.cache.ContainsKey(filename)) {
 			Play(instance.cache[filename]);			
@@ -70,7 +70,7 @@ public class SoundFXManager : MonoBehaviour {
 	public static void Play(AudioClip clip) {
 		if (instance == null) {
 			GameObject o = new GameObject("SoundFXManager");
-			SoundFXManager obj = o.AddComponent<SoundFXManager>();
+			o.AddComponent<SoundFXManager>();
 		}
 		// Idle sources are reused before any new one is added.
 		foreach(AudioSource a in instance.audios) {

@@ -123,7 +123,7 @@ namespace Map2D
 				// Example: height 10, i = 0 gives mapY 9.
 				int mapY = _layerHeight - Mathf.FloorToInt(i / _layerWidth) - 1;
 				
-				int tileId = int.Parse(_layerData[i].ToString().Trim());
+				int tileId = int.Parse(_layerData[i].Trim());
 				// Id 0 is an empty cell.
 				if ( tileId == 0 )
 				{
@@ -214,8 +214,7 @@ namespace Map2D
 			GameObject prefab = tileset.GetPrefab(tileId);
 			if (prefab != null)
 			{
-				GameObject createObject = null;
-				createObject = (GameObject)UnityEngine.Object.Instantiate( prefab );
+				GameObject createObject = (GameObject)UnityEngine.Object.Instantiate( prefab );
 				
 				// Maintain prefab data.
 				Vector3 lscale = createObject.transform.localScale;
