@@ -117,7 +117,7 @@ public static class Scenes {
 		Button("SelectBackBtn", select, title, "OnTapBackOnSelect", true);
 
 		GameObject stageBoard = View<StageBoardView>("StageBoardView", root);
-		GameObject translucence = Obj("Trunslucence", stageBoard);
+		GameObject translucence = Obj("Translucence", stageBoard);
 		Pyramids(stageBoard);
 		StageBoardView boardView = stageBoard.GetComponent<StageBoardView>();
 		Set(boardView, "stageName", Sprite("StageName", stageBoard, "").GetComponent<UISprite>());

@@ -7,9 +7,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// One test a job, run on the example's scenes and command loop as a player would.
+/// The game played through, part by part, on the example's scenes and command loop as a player would.
 /// </summary>
-public class Jobs {
+public class PlayTests {
 	static int Label(string show, string name) {
 		return int.Parse(Regex.Match(show, "label " + name + ": ([0-9,]+)").Groups[1].Value.Replace(",", ""));
 	}
