@@ -58,12 +58,12 @@ public class AppLocateService : MonoBehaviour {
 }
 
 struct DelayTask{
-	public static void Request(Action act, float d)
+	public static void Request(Action act, float delay)
 	{
-		// The no-op entry carries the delay d and act gets 0; both go to doTaskChain as one chain.
-		var d1 = new Dictionary<Action,float>{
-			{()=>{},d},{act,0f}
+		// The no-op entry carries the delay and act gets 0; both go to doTaskChain as one chain.
+		var taskChain = new Dictionary<Action,float>{
+			{()=>{},delay},{act,0f}
 		};
-		GameKit.ServiceUtil.Service<GameKit.TaskChainService>().doTaskChain(d1);
+		GameKit.ServiceUtil.Service<GameKit.TaskChainService>().doTaskChain(taskChain);
 	}
 }
